@@ -75,9 +75,9 @@ namespace CommonHybridApp
 
                 App.mAppModel = await App.mAppInfoData.Send();
 
-            // end is parsed before result is checked, so period.end must be a parseable date even
-            // when result is -1.
-            DateTime time_a = DateTime.Parse(App.mAppModel.period.end);
+            // end is read before result is checked, so the reply must carry period even when
+            // result is -1.
+            DateTime time_a = App.mAppModel.period.end;
             DateTime time_b = DateTime.Now;
             // A result of -1 shows the server message and closes the app. The expiry check applies
             // only on platforms other than Android.
@@ -104,6 +104,10 @@ namespace CommonHybridApp
             if (Application.Current.Properties.ContainsKey(GlobalVars.Prop_InstallDate))
             {
                 GlobalVars.INSTALL_DATE = (string)Application.Current.Properties[GlobalVars.Prop_InstallDate];
+            }
+            if (Application.Current.Properties.ContainsKey(GlobalVars.Prop_Push_Last_Index))
+            {
+                GlobalVars.LAST_PUSH_IDX = (int)Application.Current.Properties[GlobalVars.Prop_Push_Last_Index];
             }
 
             #endregion
@@ -364,7 +368,7 @@ namespace CommonHybridApp
             }
             else if (action == "testmode")
             {
-                Navigation.PushModalAsync(new TestModeSetting() );
+                Navigation.PushModalAsync(new TestConfigPage() );
             }
 
         }
@@ -462,8 +466,9 @@ namespace CommonHybridApp
 
         public async void OpenNotificationPopup()
         {
-            // The flag is cleared while working and set again afterwards, and isCalledPopup blocks
-            // overlapping calls, so the push list is never pushed twice at once.
+            // The flag is cleared while working, and isCalledPopup blocks overlapping calls, so the
+            // push list is never pushed twice at once. A blocked call sets the flag again so that a
+            // later call opens the list.
             if (GlobalVars.openPushFlag)
             {
                 MemberInfoModel.Setting();
@@ -490,8 +495,10 @@ namespace CommonHybridApp
 
                     isCalledPopup = false;
                 }
-
-                GlobalVars.openPushFlag = true;
+                else
+                {
+                    GlobalVars.openPushFlag = true;
+                }
             }
         }
 

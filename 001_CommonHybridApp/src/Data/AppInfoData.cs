@@ -30,8 +30,7 @@ namespace CommonHybridApp.Data
         }
  
         /// <summary>
-        /// Does not await the post; it hands the string form of the Task object to SyncParsing, not
-        /// the reply body.
+        /// Blocks until the post returns, then hands the reply body to SyncParsing.
         /// </summary>
         public AppInfoModel SyncSend()
         {
@@ -43,7 +42,7 @@ namespace CommonHybridApp.Data
             {
                 try
                 {
-                    mlist = AppInfoModel.SyncParsing(mTask.ToString());
+                    mlist = AppInfoModel.SyncParsing(mTask.Result.ToString());
                 }
                 catch (Exception)
                 {

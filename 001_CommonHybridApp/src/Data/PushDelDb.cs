@@ -33,8 +33,8 @@ namespace CommonHybridApp.Data
 
         public Task<PushDelModel> GetModelFromPushIdx(int push_idx)
         {
-            // Compares push indexes as strings; returns null when none match.
-            return database.Table<PushDelModel>().Where(i => i.Push_Idx.ToString() == push_idx.ToString()).FirstOrDefaultAsync();
+            // Returns null when none match.
+            return database.Table<PushDelModel>().Where(i => i.Push_Idx == push_idx).FirstOrDefaultAsync();
         }
 
         public Task<int> SaveModelAsync(PushDelModel model)

@@ -39,7 +39,7 @@ namespace CommonHybridApp.Data
             {
                 try
                 {
-                    resultModel = ShopSnoModel.Parsing(JsonResult.ToString());
+                    resultModel = ShopSnoModel.Parsing(JsonResult.Result.ToString());
 
                     Xamarin.Forms.Application.Current.Properties[GlobalVars.Prop_ShopSno] = resultModel.shopsno;
                 }

@@ -17,6 +17,7 @@ namespace CommonHybridApp.Views
             tapGestureRecognizerclose.Tapped += (s, e) => {
                 OnClose();
             };
+            lblClose.GestureRecognizers.Add(tapGestureRecognizerclose);
 
         }
 

@@ -33,6 +33,18 @@ namespace CommonHybridApp.Views
             imgBack.GestureRecognizers.Add(tapGestureRecognizer0);
             slBack.GestureRecognizers.Add(tapGestureRecognizer0);
             slBack1.GestureRecognizers.Add(tapGestureRecognizer0);
+
+            var tapGestureRecognizer1 = new TapGestureRecognizer();
+            tapGestureRecognizer1.Tapped += (s, e) => {
+                OnButtonClick("delete");
+            };
+            lblDelete.GestureRecognizers.Add(tapGestureRecognizer1);
+
+            var tapGestureRecognizer2 = new TapGestureRecognizer();
+            tapGestureRecognizer2.Tapped += (s, e) => {
+                OnButtonClick("checkall");
+            };
+            lblCheckAll.GestureRecognizers.Add(tapGestureRecognizer2);
         }
 
         /// <summary>

@@ -14,6 +14,9 @@ namespace Rg.Plugins.Popup.Pages
         /// <summary>True closes the popup when the user taps outside it.</summary>
         protected virtual bool OnBackgroundClicked() => true;
 
+        /// <summary>The back button closes the popup unless the page handles it.</summary>
+        protected override bool OnBackButtonPressed() => false;
+
         protected virtual void OnAppearingAnimationEnd() { }
 
         protected virtual void OnDisappearingAnimationBegin() { }
@@ -35,11 +38,11 @@ namespace Rg.Plugins.Popup.Services
 
         public Task PushAsync(PopupPage page)
         {
-            var mainPage = Application.Current.MainPage;
             page.Parent = Application.Current;
-            // The popup navigates through the main page, as a page shown above it does.
-            ((NavigationProxy)page.Navigation).Inner = mainPage.Navigation;
+            // The popup navigates through the application, as a page shown above it does.
+            ((NavigationProxy)page.Navigation).Inner = Application.Current.NavigationProxy;
             stack.Add(page);
+            System.Console.WriteLine("[Popup] shown: " + page.GetType().Name);
             page.SendAppearing();
             page.SendAppearingAnimationEnd();
             return Task.CompletedTask;
@@ -51,6 +54,7 @@ namespace Rg.Plugins.Popup.Services
             {
                 var page = stack[stack.Count - 1];
                 stack.Remove(page);
+                System.Console.WriteLine("[Popup] closed: " + page.GetType().Name);
                 page.SendDisappearingAnimationBegin();
                 page.SendDisappearing();
             }

@@ -22,6 +22,9 @@ using PixelFormat = Android.Graphics.PixelFormat;
 using WebView = Android.Webkit.WebView;
 
 [assembly: ExportRenderer(typeof(HybridWebView), typeof(CommonHybridApp.Droid.Views.Controls.HybridWebViewRenderer))]
+[assembly: ExportRenderer(typeof(CustomBoxView), typeof(CommonHybridApp.Droid.Views.Controls.CustomBoxViewRender))]
+[assembly: ResolutionGroupName(CommonHybridApp.UIElements.UnderlineEffect.EffectNamespace)]
+[assembly: ExportEffect(typeof(CommonHybridApp.Droid.Views.Controls.UnderlineEffect), "UnderlineEffect")]
 namespace CommonHybridApp.Droid.Views.Controls
 {
     public class HybridWebViewRenderer : ViewRenderer<HybridWebView, WebView>, ICustomWebviewRenderer

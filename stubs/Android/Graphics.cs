@@ -1,0 +1,49 @@
+// Stand-in for Android.Graphics: the drawing types the renderers name; nothing is drawn.
+using System;
+
+namespace Android.Graphics
+{
+    public enum PixelFormat { Opaque = -1, Transparent = -2, Translucent = -3 }
+
+    [Flags]
+    public enum PaintFlags { AntiAlias = 1, UnderlineText = 8, StrikeThruText = 16 }
+
+    public class Paint : Java.Lang.Object { }
+
+    public class Bitmap : Java.Lang.Object { }
+
+    public class RectF : Java.Lang.Object
+    {
+        public RectF(float left, float top, float right, float bottom)
+        {
+            Left = left; Top = top; Right = right; Bottom = bottom;
+        }
+
+        public float Left { get; }
+        public float Top { get; }
+        public float Right { get; }
+        public float Bottom { get; }
+    }
+
+    public class Path : Java.Lang.Object
+    {
+        public enum Direction { Cw, Ccw }
+
+        public RectF Bounds { get; private set; }
+        public float RadiusX { get; private set; }
+        public float RadiusY { get; private set; }
+
+        public void Reset() { Bounds = null; }
+        public void AddRoundRect(RectF rect, float rx, float ry, Direction dir) { Bounds = rect; RadiusX = rx; RadiusY = ry; }
+        public void Close() { }
+    }
+
+    public class Canvas : Java.Lang.Object
+    {
+        public Path Clip { get; private set; }
+
+        public int Save() => 1;
+        public bool ClipPath(Path path) { Clip = path; return true; }
+        public void Restore() { }
+    }
+}

@@ -144,11 +144,11 @@ namespace Android.App
         public List<Dialog> Dialogs { get; } = new List<Dialog>();
         public List<Xamarin.Forms.Internals.AlertArguments> Alerts { get; } = new List<Xamarin.Forms.Internals.AlertArguments>();
 
-        /// <summary>Schemes (or "chooser") that no installed app answers; starting one throws ActivityNotFoundException.</summary>
-        public HashSet<string> Unanswered { get; } = new HashSet<string>();
+        /// <summary>The device: schemes (or "chooser") that no installed app answers; starting one throws ActivityNotFoundException.</summary>
+        public static HashSet<string> Unanswered { get; } = new HashSet<string>();
 
-        /// <summary>What the user taps in an alert: accept (true) or cancel.</summary>
-        public bool AlertAnswer { get; set; } = true;
+        /// <summary>The user: what they tap in an alert, accept (true) or cancel.</summary>
+        public static bool AlertAnswer { get; set; } = true;
 
         /// <summary>The app has ended: closed itself, crashed or was quit.</summary>
         public bool Ended => !Looper.IsRunning;
@@ -160,14 +160,16 @@ namespace Android.App
         }
 
         /// <summary>
-        /// Installs the app whose activity is TActivity into dataDir (kept between starts) and starts
-        /// that activity on a new main thread, as the launcher does: create, start, resume.
+        /// Installs the app of activityType into dataDir (kept between starts) and starts that
+        /// activity on a new main thread, as the launcher does: create, start, resume. versionName
+        /// is that of the build installed, the manifest's unless given.
         /// </summary>
-        public static ActivityThread Launch(Type activityType, string dataDir, Intent intent = null)
+        public static ActivityThread Launch(Type activityType, string dataDir, Intent intent = null, string versionName = null)
         {
             Directory.CreateDirectory(Path.Combine(dataDir, "Documents"));
             Environment.SetEnvironmentVariable("HOME", dataDir);
             ReadManifest(activityType.Assembly);
+            if (versionName != null) Version.Plugin.CrossVersion.Current.Version = versionName;
 
             var thread = new ActivityThread(dataDir);
             Current = thread;

@@ -53,7 +53,7 @@ namespace Xamarin.Forms
             MessagingCenter.Subscribe<Page, AlertArguments>(alertSubscriber, Page.AlertSignalName, (page, args) =>
             {
                 var thread = ActivityThread.Current;
-                bool answer = args.Accept != null && thread.AlertAnswer;
+                bool answer = args.Accept != null && ActivityThread.AlertAnswer;
                 Console.WriteLine("[Alert] " + args.Title + ": " + args.Message + " -> " + (answer ? args.Accept : args.Cancel));
                 thread.Alerts.Add(args);
                 looper.Post(() => args.SetResult(answer));
@@ -108,11 +108,10 @@ namespace Xamarin.Forms
 
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
-                Timer timer = null;
-                timer = new Timer(_ => looper.Post(() =>
+                Task.Delay(interval).ContinueWith(_ => looper.Post(() =>
                 {
-                    if (!callback()) timer.Dispose();
-                }), null, interval, interval);
+                    if (callback()) StartTimer(interval, callback);
+                }));
             }
 
             public void QuitApplication() => looper.Quit();

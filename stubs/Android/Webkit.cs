@@ -86,10 +86,15 @@ namespace Android.Webkit
 
         public WebView(Context context) : base(context) { }
 
+        /// <summary>How long a page takes to load.</summary>
+        public static int PageLoadMs { get; set; } = 100;
+
         public WebSettings Settings { get; } = new WebSettings();
         public Handler Handler { get; } = new Handler();
         public string Url => index >= 0 ? history[index] : null;
         public bool IsPaused { get; private set; }
+        /// <summary>Page loads so far (a load, a back, a reload).</summary>
+        public int Navigations { get; private set; }
         public WebViewClient WebViewClient { get; private set; }
         public WebChromeClient WebChromeClient { get; private set; }
         public IDownloadListener DownloadListener { get; private set; }
@@ -142,13 +147,16 @@ namespace Android.Webkit
         private void Navigate()
         {
             string url = Url;
+            Navigations++;
             Console.WriteLine("[WebView] load " + url);
-            Looper.MainLooper.Post(() =>
+            var looper = Looper.MainLooper;
+            looper.Post(() => WebViewClient?.OnPageStarted(this, url, null));
+            // The page takes a moment to load.
+            System.Threading.Tasks.Task.Delay(PageLoadMs).ContinueWith(_ => looper.Post(() =>
             {
-                WebViewClient?.OnPageStarted(this, url, null);
                 WebChromeClient?.OnProgressChanged(this, 100);
                 WebViewClient?.OnPageFinished(this, url);
-            });
+            }));
         }
 
         /// <summary>The page: the user taps a link to url.</summary>

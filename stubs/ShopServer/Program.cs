@@ -32,7 +32,7 @@ public static class ShopServer
         string Base64(string text) => Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
 
         // The shop of this domain.
-        app.MapPost("/_gcs_api/chkshopsno", () => new JsonObject { ["result"] = 1, ["msg"] = "", ["shopsno"] = shopsno });
+        app.MapMethods("/_gcs_api/chkshopsno", new[] { "GET", "POST" }, () => new JsonObject { ["result"] = 1, ["msg"] = "", ["shopsno"] = shopsno });
 
         // The app's release info for the shop and OS; -1 with a message when there is none.
         app.MapPost("/_gcs_api/app_release_info", (HttpRequest request) =>

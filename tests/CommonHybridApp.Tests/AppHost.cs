@@ -40,6 +40,7 @@ namespace CommonHybridApp.Tests
             File.WriteAllText(dataPath, data.ToJsonString());
             host.server = ShopServer.Create(new[] { "--urls", "http://127.0.0.1:0", "--data", dataPath });
             host.server.StartAsync().Wait();
+            ResetDevice();
             host.ServerUrl = host.server.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             return host;
         }
@@ -48,7 +49,7 @@ namespace CommonHybridApp.Tests
         public Dictionary<string, object> Stored { get; } = new Dictionary<string, object> { [GlobalVars.Prop_AppPermissionPage] = true };
 
         /// <summary>Starts the app as a fresh process would: statics as they are at start, this build's addresses.</summary>
-        public AppHost Start(Intent intent = null, bool testMode = false)
+        public AppHost Start(Intent intent = null, bool testMode = false, string versionName = null)
         {
             if (Thread != null && !Thread.Ended) Thread.Close();
             ResetProcess();
@@ -61,14 +62,14 @@ namespace CommonHybridApp.Tests
                 using (var stream = File.Create(Path.Combine(DataDir, "Documents", "PropertyStore.forms")))
                     new DataContractSerializer(typeof(Dictionary<string, object>)).WriteObject(stream, Stored);
             }
-            Thread = ActivityThread.Launch(typeof(MainActivity), DataDir, intent);
+            Thread = ActivityThread.Launch(typeof(MainActivity), DataDir, intent, versionName);
             return this;
         }
 
         /// <summary>Starts and waits until the main page has loaded its first URL.</summary>
-        public AppHost StartLoaded()
+        public AppHost StartLoaded(string versionName = null)
         {
-            Start();
+            Start(versionName: versionName);
             Assert.True(Thread.WaitFor(() => HybridWebViewRenderer.webView?.Url != null), "the web view loaded nothing");
             Thread.Settle();
             return this;
@@ -82,15 +83,26 @@ namespace CommonHybridApp.Tests
                 typeof(App).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(MenuBarPage).GetField("menuBarPage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             App.mPage = null;
+            HybridWebViewRenderer.webView = null;
+        }
+
+        /// <summary>The device as it is before the app is installed, and a user who accepts alerts.</summary>
+        private static void ResetDevice()
+        {
             CrossPermissions.Current.Reset();
             AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled = true;
-            HybridWebViewRenderer.webView = null;
+            ActivityThread.Unanswered.Clear();
+            ActivityThread.AlertAnswer = true;
         }
 
         public Android.Webkit.WebView WebView => HybridWebViewRenderer.webView;
         public MainPage Main => App.mPage;
 
         public T Find<T>(Element root, string name) where T : Element => root.FindByName<T>(name);
+
+        /// <summary>Every element of type T under root, in order.</summary>
+        public static IEnumerable<T> All<T>(Element root) where T : Element =>
+            ((IElementController)root).LogicalChildren.SelectMany(child => (child is T found ? new[] { found } : Enumerable.Empty<T>()).Concat(All<T>(child)));
 
         /// <summary>A tap on a view: its tap gesture recognizers fire.</summary>
         public void Tap(View view) => Thread.Run(() =>
@@ -106,11 +118,14 @@ namespace CommonHybridApp.Tests
         public JsonArray Registrations() => (JsonArray)JsonNode.Parse(new HttpClient().GetStringAsync(ServerUrl + "/stand-in/registrations").Result);
         public JsonArray Reads() => (JsonArray)JsonNode.Parse(new HttpClient().GetStringAsync(ServerUrl + "/stand-in/reads").Result);
 
+        /// <summary>The test expects the app to crash (a host part that is not here).</summary>
+        public bool CrashExpected { get; set; }
+
         public void Dispose()
         {
             if (Thread != null && !Thread.Ended) Thread.Close();
             server?.StopAsync().Wait();
-            if (Thread?.Looper.Crash != null) throw new Exception("the app crashed", Thread.Looper.Crash);
+            if (Thread?.Looper.Crash != null && !CrashExpected) throw new Exception("the app crashed", Thread.Looper.Crash);
         }
     }
 }

@@ -34,8 +34,6 @@ namespace Xamarin.Forms
         [Obsolete("Context is obsolete; use the activity.")]
         public static Context Context { get; private set; }
 
-        public static bool IsInitialized { get; private set; }
-
         public static void Init(Context activity, Bundle bundle)
         {
             Context = activity;
@@ -58,7 +56,6 @@ namespace Xamarin.Forms
                 thread.Alerts.Add(args);
                 looper.Post(() => args.SetResult(answer));
             });
-            IsInitialized = true;
         }
 
         private class AndroidPlatformServices : IPlatformServices

@@ -14,36 +14,22 @@ namespace Android.Graphics
 
     public class RectF : Java.Lang.Object
     {
-        public RectF(float left, float top, float right, float bottom)
-        {
-            Left = left; Top = top; Right = right; Bottom = bottom;
-        }
-
-        public float Left { get; }
-        public float Top { get; }
-        public float Right { get; }
-        public float Bottom { get; }
+        public RectF(float left, float top, float right, float bottom) { }
     }
 
     public class Path : Java.Lang.Object
     {
         public enum Direction { Cw, Ccw }
 
-        public RectF Bounds { get; private set; }
-        public float RadiusX { get; private set; }
-        public float RadiusY { get; private set; }
-
-        public void Reset() { Bounds = null; }
-        public void AddRoundRect(RectF rect, float rx, float ry, Direction dir) { Bounds = rect; RadiusX = rx; RadiusY = ry; }
+        public void Reset() { }
+        public void AddRoundRect(RectF rect, float rx, float ry, Direction dir) { }
         public void Close() { }
     }
 
     public class Canvas : Java.Lang.Object
     {
-        public Path Clip { get; private set; }
-
         public int Save() => 1;
-        public bool ClipPath(Path path) { Clip = path; return true; }
+        public bool ClipPath(Path path) => true;
         public void Restore() { }
     }
 }

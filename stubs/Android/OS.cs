@@ -123,7 +123,6 @@ namespace Android.OS
 
         public void PutString(string key, string value) => values[key] = value;
         public string GetString(string key) => values.TryGetValue(key, out var value) ? value as string : null;
-        public bool ContainsKey(string key) => values.ContainsKey(key);
         public ICollection<string> KeySet() => values.Keys;
         public object Get(string key) => values.TryGetValue(key, out var value) ? value : null;
     }

@@ -24,7 +24,6 @@ namespace Android.Views
         public int Id { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public LayerType LayerType { get; private set; }
-        public ViewGroup Parent { get; internal set; }
 
         public event EventHandler Click;
 
@@ -52,11 +51,7 @@ namespace Android.Views
 
         public IReadOnlyList<View> Children => children;
 
-        public void AddView(View child)
-        {
-            child.Parent = this;
-            children.Add(child);
-        }
+        public void AddView(View child) => children.Add(child);
 
         public override View FindViewById(int id)
         {

@@ -125,6 +125,7 @@ namespace CommonHybridApp.Tests
         {
             if (Thread != null && !Thread.Ended) Thread.Close();
             server?.StopAsync().Wait();
+            try { Directory.Delete(DataDir, true); } catch (IOException) { }
             if (Thread?.Looper.Crash != null && !CrashExpected) throw new Exception("the app crashed", Thread.Looper.Crash);
         }
     }

@@ -71,7 +71,7 @@ namespace CommonHybridApp.Tests
             Assert.Equal(ResourceVars.CHECK_ON, first.CheckPath);
 
             host.Tap(page, "lblCheckAll");
-            Assert.False(first.Checked);
+            Assert.True(host.Thread.WaitFor(() => !first.Checked));
             Assert.All(items.Cast<PushListModel>().Skip(1), p => Assert.True(p.Checked));
 
             host.Tap(page, "lblDelete");

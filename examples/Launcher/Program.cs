@@ -19,7 +19,7 @@ if (string.IsNullOrEmpty(server))
 int dataIndex = Array.IndexOf(args, "--data");
 string dataDir = Path.GetFullPath(dataIndex >= 0 && dataIndex + 1 < args.Length
     ? args[dataIndex + 1]
-    : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CommonHybridApp"));
+    : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "CommonHybridApp"));
 
 // The shop's addresses are this build's settings.
 server = server.TrimEnd('/');

@@ -215,8 +215,8 @@ namespace Android.App
                 if (!done.Wait(TimeSpan.FromSeconds(30)))
                     throw new TimeoutException("main thread did not run the work" + (Looper.Crash != null ? ": " + Looper.Crash : Ended ? ": app ended" : ""));
             }
-            if (error is ProcessKilledException) Looper.Kill();
-            else if (error != null) throw new Exception("on the main thread: " + error.Message, error);
+            // A kill has already ended the loop (Process.KillProcess); any other error comes back here.
+            if (error != null && !(error is ProcessKilledException)) throw new Exception("on the main thread: " + error.Message, error);
             return result;
         }
 
@@ -301,11 +301,7 @@ namespace Android.App
             if (requestCode >= 0)
             {
                 pendingRequestCode = requestCode;
-                if (resumed)
-                {
-                    resumed = false;
-                    Looper.Post(() => activity.PerformPause());
-                }
+                Looper.Post(Pause);
             }
         }
     }

@@ -71,7 +71,7 @@ namespace Android.OS
                 }
                 catch (Exception e) when (IsKill(e))
                 {
-                    Kill();
+                    // KillProcess has already ended the loop; the work just unwinds.
                 }
                 catch (Exception e)
                 {

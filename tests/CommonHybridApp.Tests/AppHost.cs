@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Text.Json.Nodes;
 using Android.App;
@@ -75,15 +76,23 @@ namespace CommonHybridApp.Tests
             return this;
         }
 
+        /// <summary>Every static field of the app's own assemblies (001, 002) as a new process has it.</summary>
+        private static List<(FieldInfo Field, object Value)> freshProcess;
+
+#pragma warning disable CA2255 // recorded before any test runs the app's code
+        [ModuleInitializer]
+#pragma warning restore CA2255
+        internal static void RecordFreshProcess() => freshProcess = new[] { typeof(App).Assembly, typeof(MainActivity).Assembly }
+            .SelectMany(assembly => assembly.GetTypes())
+            .Where(type => !type.ContainsGenericParameters)
+            .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(field => !field.IsLiteral && !field.IsInitOnly)
+            .Select(field => (field, field.GetValue(null))).ToList();
+
         private static void ResetProcess()
         {
-            typeof(GlobalVars).TypeInitializer.Invoke(null, null);
-            typeof(AppVars).TypeInitializer.Invoke(null, null);
-            foreach (var name in new[] { "database", "pushDelDb" })
-                typeof(App).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(MenuBarPage).GetField("menuBarPage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            App.mPage = null;
-            HybridWebViewRenderer.webView = null;
+            foreach (var (field, value) in freshProcess)
+                field.SetValue(null, value);
         }
 
         /// <summary>The device as it is before the app is installed, and a user who accepts alerts.</summary>

@@ -1,14 +1,12 @@
 // Stand-in for Plugin.Multilingual (not served here): the UI culture the app sets, and the
-// culture the device had when the app started.
+// device's language (the culture the process started with, unless set as the user sets it).
 using System.Globalization;
 
 namespace Plugin.Multilingual
 {
     public class Multilingual
     {
-        private readonly CultureInfo deviceCulture = CultureInfo.CurrentUICulture;
-
-        public CultureInfo DeviceCultureInfo => deviceCulture;
+        public CultureInfo DeviceCultureInfo { get; set; } = CultureInfo.CurrentUICulture;
 
         public CultureInfo CurrentCultureInfo
         {

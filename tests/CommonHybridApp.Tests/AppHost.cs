@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
@@ -12,6 +13,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.Extensions.DependencyInjection;
+using Plugin.Multilingual;
 using Plugin.Permissions;
 using Xamarin.Forms;
 using Xunit;
@@ -95,9 +97,13 @@ namespace CommonHybridApp.Tests
                 field.SetValue(null, value);
         }
 
+        /// <summary>The device's language when the tests began.</summary>
+        private static readonly CultureInfo deviceCulture = CrossMultilingual.Current.DeviceCultureInfo;
+
         /// <summary>The device as it is before the app is installed, and a user who accepts alerts.</summary>
         private static void ResetDevice()
         {
+            CrossMultilingual.Current.DeviceCultureInfo = deviceCulture;
             CrossPermissions.Current.Reset();
             AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled = true;
             ActivityThread.Unanswered.Clear();

@@ -1,6 +1,8 @@
+using System.Globalization;
 using CommonHybridApp.Util;
 using CommonHybridApp.Vars;
 using CommonHybridApp.Views;
+using Plugin.Multilingual;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Rg.Plugins.Popup.Services;
@@ -9,7 +11,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 7, the first-run permission popup, and job 8, the terms agreement and consent notice.</summary>
+    /// <summary>Job 7, the first-run permission popup, job 8, the terms agreement and consent notice, and job 17, languages.</summary>
     public class FirstRunTests
     {
         static object Stored(AppHost host, string key) =>
@@ -80,6 +82,19 @@ namespace CommonHybridApp.Tests
 
             host.Tap(notice, "confirm");
             Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+
+        [Fact]
+        public void OnAJapaneseDeviceTheNoticeIsJapaneseWhileTheUiStaysKorean()
+        {
+            using var host = AppHost.WithServer();
+            CrossMultilingual.Current.DeviceCultureInfo = new CultureInfo("ja-JP");
+            host.Tap(FirstStart(host), "confirm");
+            host.Tap(Assert.IsType<TermsAgreement>(host.TopModal), "lblAgree");
+            Assert.True(host.Thread.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 1));
+
+            Assert.Equal("購読する", host.Find<Label>(PopupNavigation.Instance.PopupStack.Single(), "lblPushAgree").Text);
+            Assert.Equal("ko", host.Thread.Run(() => CultureInfo.CurrentUICulture.Name));
         }
     }
 }

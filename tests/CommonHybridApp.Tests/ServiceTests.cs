@@ -1,12 +1,9 @@
-using System.Globalization;
-using System.Resources;
 using Android.App;
 using Android.Gms.AppInvite;
 using CommonHybridApp.Data;
 using CommonHybridApp.Helper;
 using CommonHybridApp.Model;
 using CommonHybridApp.Vars;
-using Plugin.Multilingual;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
@@ -14,7 +11,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Jobs 13 permissions, 14 local member store, 15 other server calls, 16 Android helpers, 17 languages.</summary>
+    /// <summary>Jobs 13 permissions, 14 local member store, 15 other server calls, 16 Android helpers.</summary>
     public class ServiceTests
     {
         [Fact]
@@ -103,18 +100,6 @@ namespace CommonHybridApp.Tests
 
             host.Thread.Run(() => DependencyService.Get<IAppCloseHelper>().CloseApp());
             Assert.True(host.Thread.Looper.Killed);
-        }
-
-        [Fact]
-        public void UiCultureIsKoreanAndStringsFollowTheDevice()
-        {
-            using var host = AppHost.WithServer().StartLoaded();
-            Assert.Equal("ko", host.Thread.Run(() => CultureInfo.CurrentUICulture.Name));
-            var resources = new ResourceManager("CommonHybridApp.Resource.AppResources", typeof(App).Assembly);
-            var deviceCulture = CrossMultilingual.Current.DeviceCultureInfo;
-            Assert.Equal("향후 수신 동의를 팝업으로 띄워줌", resources.GetString("push_agree_unsubscription", deviceCulture));
-            Assert.Equal(deviceCulture, typeof(App).Assembly.GetType("CommonHybridApp.Resource.AppResources")
-                .GetProperty("Culture", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null));
         }
     }
 }

@@ -53,9 +53,12 @@ namespace CommonHybridApp.Tests
         public void ShareHandsTheCurrentUrlToEssentials()
         {
             using var host = AppHost.WithServer().StartLoaded();
-            string goods = GlobalVars.BASE_DOMAIN + "/m/goods/view.php?goodsno=1002";
-            host.Thread.Run(() => host.WebView.PageTapLink(goods));
-            Assert.Equal(goods, GlobalVars.WEBVIEW_CURRENT_URL);
+            string main = host.WebView.Url;
+            Assert.Equal(main, GlobalVars.WEBVIEW_CURRENT_URL);
+            host.Thread.Run(() => host.WebView.PageTapLink(GlobalVars.BASE_DOMAIN + "/m/goods/view.php?goodsno=1002"));
+            host.Tap(host.Main, "btnBack");
+            host.Thread.Settle();
+            Assert.Equal(main, GlobalVars.WEBVIEW_CURRENT_URL);
 
             host.CrashExpected = true;
             host.Tap(host.Main, "btnShare");

@@ -248,6 +248,7 @@ namespace CommonHybridApp.Droid.Views.Controls
             public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
             {
                 base.OnPageStarted(view, url, favicon);
+                GlobalVars.WEBVIEW_CURRENT_URL = url;
                 hybridWebView.PostMessage("progress?0");
             }
 

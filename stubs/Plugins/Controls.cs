@@ -1,14 +1,6 @@
-// Stand-ins for the views the XAML uses from FFImageLoading.Forms and DLToolkit.Forms.Controls
-// (Xamarin.FFImageLoading.Forms, DLToolkit.Forms.Controls.FlowListView; neither is served here).
+// Stand-in for the view the XAML uses from DLToolkit.Forms.Controls
+// (DLToolkit.Forms.Controls.FlowListView, not served here).
 using Xamarin.Forms;
-
-namespace FFImageLoading.Forms
-{
-    /// <summary>An image view; caching is the platform's business.</summary>
-    public class CachedImage : Image
-    {
-    }
-}
 
 namespace DLToolkit.Forms.Controls
 {

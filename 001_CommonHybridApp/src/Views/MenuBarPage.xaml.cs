@@ -21,7 +21,7 @@ namespace CommonHybridApp.Views
         {
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
-            BindingContext = new SettingUIModel();
+            BindingContext = new MenuBarFontModel();
             ButtonSetting();
             // Restores the stored push choice only when the key exists; otherwise the switch keeps
             // its XAML default.

@@ -8,7 +8,6 @@ using Android.Content;
 using CommonHybridApp.Droid;
 using CommonHybridApp.Droid.Views.Controls;
 using CommonHybridApp.Vars;
-using CommonHybridApp.Views;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;

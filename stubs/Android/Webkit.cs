@@ -108,6 +108,9 @@ namespace Android.Webkit
         public void RemoveJavascriptInterface(string name) { interfaces.Remove(name); }
         public void OnPause() { IsPaused = true; }
         public void OnResume() { IsPaused = false; }
+        public void StopLoading() { Console.WriteLine("[WebView] stop " + Url); }
+        public bool IsDestroyed { get; private set; }
+        public void Destroy() { IsDestroyed = true; Console.WriteLine("[WebView] destroyed"); }
 
         public void LoadUrl(string url)
         {
@@ -166,19 +169,23 @@ namespace Android.Webkit
                 LoadUrl(url);
         }
 
-        /// <summary>The page: window.open(url) from a tap. Returns the window's web view, if one was given.</summary>
-        public WebView PageOpenWindow(string url)
+        /// <summary>
+        /// The page: window.open(url) from a tap on a link, or from a script (tapped false: no link
+        /// gets the focus, so the focused href stays as it was). Returns the window's web view, if
+        /// one was given.
+        /// </summary>
+        public WebView PageOpenWindow(string url, bool tapped = true)
         {
             if (!Settings.SupportMultipleWindows || WebChromeClient == null)
             {
                 PageTapLink(url);
                 return null;
             }
-            focusedHref = url;
+            if (tapped) focusedHref = url;
             var transport = new WebViewTransport();
             var resultMsg = new Handler(m => transport.WebView?.LoadUrl(url)).ObtainMessage();
             resultMsg.Obj = transport;
-            WebChromeClient.OnCreateWindow(this, false, true, resultMsg);
+            WebChromeClient.OnCreateWindow(this, false, tapped, resultMsg);
             return resultMsg.Sent ? transport.WebView : null;
         }
 

@@ -71,8 +71,19 @@ namespace CommonHybridApp.Tests
             using var host = AppHost.WithServer().StartLoaded();
             string main = host.WebView.Url;
             var links = new[] { "tel:0212345678", "mailto:shop@example.com", "market://details?id=x", "intent://scan/#Intent;scheme=zxing;end" };
-            foreach (var link in links)
-                host.Thread.Run(() => host.WebView.PageTapLink(link));
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(log));
+            try
+            {
+                foreach (var link in links)
+                    host.Thread.Run(() => host.WebView.PageTapLink(link));
+            }
+            finally { Console.SetOut(console); }
+
+            // The device's push token is not written to the log.
+            Assert.NotEmpty(GlobalVars.TOKEN_STR);
+            Assert.DoesNotContain(GlobalVars.TOKEN_STR, log.ToString());
 
             Assert.Equal(links, host.Thread.Intents.Select(i => i.Data.ToString()));
             Assert.All(host.Thread.Intents, i => Assert.Equal(Intent.ActionView, i.Action));
@@ -115,13 +126,24 @@ namespace CommonHybridApp.Tests
             host.Thread.Run(() => popupView.PageOpenWindow(url + "?step=2"));
             Assert.Single(host.Thread.Dialogs);
             Assert.True(host.Thread.WaitFor(() => popupView.Url == url + "?step=2"));
+            // ... also when a script opens it, with no link tapped.
+            host.Thread.Run(() => popupView.PageOpenWindow(url + "?step=2b", tapped: false));
+            Assert.True(host.Thread.WaitFor(() => popupView.Url == url + "?step=2b"));
+            Assert.Single(host.Thread.Dialogs);
             GlobalVars.USE_POPUP_REDIRECT = false;
             host.Thread.Run(() => popupView.PageOpenWindow(url + "?step=3"));
             Assert.Equal(2, host.Thread.Dialogs.Count);
+            var child = (WindowOpenDialog)host.Thread.Dialogs.Last();
 
-            host.Thread.Run(() => dialog.FindViewById(CommonHybridApp.Droid.Resource.Id.btnClose).PerformClick());
-            Assert.DoesNotContain(dialog, host.Thread.Dialogs);
-            Assert.Contains("window.close()", popupView.Scripts);
+            // The popup closes itself by script: its own dialog goes, the one it opened stays.
+            host.Thread.Run(() => popupView.PageCloseWindow());
+            Assert.Equal(new Dialog[] { child }, host.Thread.Dialogs);
+            Assert.True(popupView.IsDestroyed);
+
+            host.Thread.Run(() => child.FindViewById(CommonHybridApp.Droid.Resource.Id.btnClose).PerformClick());
+            Assert.Empty(host.Thread.Dialogs);
+            Assert.Contains("window.close()", child.webView.Scripts);
+            Assert.True(child.webView.IsDestroyed);
         }
 
         [Fact]

@@ -97,6 +97,7 @@ namespace CommonHybridApp.Droid.Views
         {
             webView.LoadUrl("javascript:window.close()");
             base.Dismiss();
+            webView.Destroy(); // 닫힌 팝업의 웹뷰 해제
         }
 
         private class MyJSInterface : Java.Lang.Object
@@ -142,6 +143,30 @@ namespace CommonHybridApp.Droid.Views
             }
         }
 
+        /// <summary>
+        /// 팝업 재사용(USE_POPUP_REDIRECT) 시 새 창이 불러오려는 주소를 받아 기존 팝업 웹뷰에서 연다.
+        /// </summary>
+        private class RedirectWebViewClient : WebViewClient
+        {
+            private WebView target;
+
+            public RedirectWebViewClient(WebView target)
+            {
+                this.target = target;
+            }
+
+            public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
+            {
+                view.StopLoading();
+                view.Destroy();
+                UrlValidation uv = new UrlValidation();
+                if (!uv.CheckUrl(target, url))
+                {
+                    target.LoadUrl(url);
+                }
+            }
+        }
+
         public class MyWebChromeClient : WebChromeClient
         {
             private static string TYPE_IMAGE = "image/*";
@@ -162,14 +187,11 @@ namespace CommonHybridApp.Droid.Views
             {
                 if (GlobalVars.USE_POPUP_REDIRECT)
                 {
-                    Message msg = view.Handler.ObtainMessage();
-                    view.RequestFocusNodeHref(msg);
-                    string url = msg.Data.GetString("url");
-                    UrlValidation uv = new UrlValidation();
-                    if (!uv.CheckUrl(view, url))
-                    {
-                        openDialog.webView.LoadUrl(url);
-                    }
+                    // 스크립트로 연 창은 탭한 링크 주소가 없으므로, 새 창의 주소는 넘겨준 웹뷰가 불러올 때 받는다
+                    WebView redirectWebView = new WebView(Xamarin.Forms.Forms.Context);
+                    redirectWebView.SetWebViewClient(new RedirectWebViewClient(openDialog.webView));
+                    ((WebView.WebViewTransport) resultMsg.Obj).WebView = redirectWebView;
+                    resultMsg.SendToTarget();
                 }
                 else
                 {
@@ -181,11 +203,15 @@ namespace CommonHybridApp.Droid.Views
                     {
                         WebView popupWebView = new WebView(Xamarin.Forms.Forms.Context); //webview 다이얼로그에 태우기
                         popupWebView.LayoutParameters = new ActionBar.LayoutParams(ActionBar.LayoutParams.MatchParent, ActionBar.LayoutParams.MatchParent);
-                        openDialog = new WindowOpenDialog(Xamarin.Forms.Forms.Context);
-                        openDialog.setWebView(popupWebView);
-                        openDialog.Show();
+                        WindowOpenDialog childDialog = new WindowOpenDialog(Xamarin.Forms.Forms.Context);
+                        childDialog.setWebView(popupWebView);
+                        childDialog.Show();
                         ((WebView.WebViewTransport) resultMsg.Obj).WebView = popupWebView;
                         resultMsg.SendToTarget();
+                    }
+                    else
+                    {
+                        return false; // 앱이 직접 처리한 주소는 새 창을 만들지 않는다
                     }
                 }
 
@@ -195,7 +221,7 @@ namespace CommonHybridApp.Droid.Views
             public override bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback,
                 FileChooserParams fileChooserParams)
             {
-                mUploadMessage = filePathCallback;
+                mFilePathCallback = filePathCallback;
                 var i = fileChooserParams.CreateIntent();
                 i.AddCategory(Intent.CategoryOpenable);
                 i.SetType(TYPE_IMAGE);
@@ -217,7 +243,7 @@ namespace CommonHybridApp.Droid.Views
             {
                 if (requestCode == INPUT_FILE_REQUEST_CODE)
                 {
-                    if (mUploadMessage == null)
+                    if (mUploadMessage == null && mFilePathCallback == null)
                         return;
 
                     Android.Net.Uri[] results = null;
@@ -228,13 +254,18 @@ namespace CommonHybridApp.Droid.Views
 
                     try
                     {
-                        mUploadMessage.OnReceiveValue(results);
+                        // OnShowFileChooser 는 배열을, 예전 openFileChooser 는 Uri 하나를 받는다
+                        if (mFilePathCallback != null)
+                            mFilePathCallback.OnReceiveValue(results);
+                        else
+                            mUploadMessage.OnReceiveValue(results?[0]);
                     }
                     catch (Exception e)
                     {
                     }
 
                     mUploadMessage = null;
+                    mFilePathCallback = null;
                 }
             }
 

@@ -50,7 +50,7 @@ namespace CommonHybridApp.Droid.Views.Controls
             mContainer = new FrameLayout(Forms.Context);
             if (e.OldElement != null)
             {
-                Control.RemoveJavascriptInterface("jsBridge");
+                Control.RemoveJavascriptInterface("CSharp");
                 var hybridWebView = e.OldElement;
                 hybridWebView.Cleanup();
                 hybridWebView.renderer = null;
@@ -238,7 +238,7 @@ namespace CommonHybridApp.Droid.Views.Controls
             {
                 Log.Debug("HybridWebViewRenderer", "****************popup shouldOverrideUrlLoading************");
                 Log.Debug("HybridWebViewRenderer", "url = " + url);
-                Log.Debug("HybridWebViewRenderer", "token = " + GlobalVars.TOKEN_STR);
+                Log.Debug("HybridWebViewRenderer", "token = " + (string.IsNullOrEmpty(GlobalVars.TOKEN_STR) ? "없음" : "있음")); // 토큰 값은 로그에 남기지 않는다
                 GlobalVars.WEBVIEW_CURRENT_URL = url;
 
                 UrlValidation uv = new UrlValidation();
@@ -306,9 +306,10 @@ namespace CommonHybridApp.Droid.Views.Controls
                     openDialog.Show();
                     ((WebView.WebViewTransport) resultMsg.Obj).WebView = mWebviewPop; // 새 웹뷰를 전달
                     resultMsg.SendToTarget();
+                    return true;
                 }
 
-                return true;
+                return false; // 앱이 직접 처리한 주소는 새 창을 만들지 않는다
             }
 
             public override void OnProgressChanged(WebView view, int newProgress)
@@ -320,7 +321,7 @@ namespace CommonHybridApp.Droid.Views.Controls
             // <input type="file">을 사용하면 파일 업로드창 열림
             public override bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams)
             {
-                mUploadMessage = filePathCallback;
+                mFilePathCallback = filePathCallback;
                 var i = fileChooserParams.CreateIntent();
                 i.AddCategory(Intent.CategoryOpenable);
                 i.SetType(TYPE_IMAGE);
@@ -342,7 +343,7 @@ namespace CommonHybridApp.Droid.Views.Controls
             {
                     if (requestCode == INPUT_FILE_REQUEST_CODE)
                     {
-                        if (mUploadMessage == null)
+                        if (mUploadMessage == null && mFilePathCallback == null)
                             return;
 
                         Android.Net.Uri[] results = null;
@@ -353,11 +354,16 @@ namespace CommonHybridApp.Droid.Views.Controls
 
                         try
                         {
-                            mUploadMessage.OnReceiveValue(results);
+                            // OnShowFileChooser 는 배열을, 예전 openFileChooser 는 Uri 하나를 받는다
+                            if (mFilePathCallback != null)
+                                mFilePathCallback.OnReceiveValue(results);
+                            else
+                                mUploadMessage.OnReceiveValue(results?[0]);
                         }
                         catch (System.Exception e) { }
 
                         mUploadMessage = null;
+                        mFilePathCallback = null;
                     }
             }
         }

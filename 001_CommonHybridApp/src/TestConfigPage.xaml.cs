@@ -38,12 +38,13 @@ namespace CommonHybridApp
         }
 
         /// <summary>
-        /// A shop number looked up for the previous domain is cleared whenever the domain text
-        /// changes.
+        /// A shop number looked up for the previous domain, and the lookup itself, are cleared
+        /// whenever the domain text changes.
         /// </summary>
         public void OnDomainChanged(object sender, EventArgs e)
         {
             testConfigModel.ShopSno = "";
+            testConfigModel.CheckDomain = false;
         }
 
         public void OnCheckShopSno(object sender, EventArgs e)
@@ -72,8 +73,8 @@ namespace CommonHybridApp
                 else
                 {
                     testConfigModel.ShopSno = m.shopsno;
-                    // CheckDomain is set only here and when restored from saved settings, and
-                    // OnRunTestApp requires it.
+                    // CheckDomain is set only here and when restored from saved settings, cleared
+                    // when the domain changes, and OnRunTestApp requires it.
                     testConfigModel.CheckDomain = true;
                     testConfigModel.UseTmpShopsno = false;
                     await DisplayAlert("알림", "샵번호 조회완료.", "확인");

@@ -16,8 +16,8 @@ namespace CommonHybridApp.Data
         {
             JObject jsonObject = null;
 
-            HttpClient client = new HttpClient();
-            HttpResponseMessage result = await client.GetAsync(urlString);
+            using HttpClient client = new HttpClient();
+            using HttpResponseMessage result = await client.GetAsync(urlString);
 
             if (result != null)
             {
@@ -39,10 +39,10 @@ namespace CommonHybridApp.Data
 
             try
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 client.BaseAddress = new Uri(urlString);
-                FormUrlEncodedContent content = new FormUrlEncodedContent(keyValuePairList);
-                HttpResponseMessage result = await client.PostAsync(pageString, content);
+                using FormUrlEncodedContent content = new FormUrlEncodedContent(keyValuePairList);
+                using HttpResponseMessage result = await client.PostAsync(pageString, content);
 
                 if (result != null)
                 {

@@ -24,7 +24,8 @@ namespace CommonHybridApp.Data
             }
             else
             {
-                keyValuePairList.Add(new KeyValuePair<string, string>("shopsno", GlobalVars.SHOPSNO));
+                // 앱 속성에 저장된 샵번호가 있으면 그것으로 묻는다 (NoticeSettingData 의 등록과 같은 샵)
+                keyValuePairList.Add(new KeyValuePair<string, string>("shopsno", App.Current.Properties.ContainsKey(GlobalVars.Prop_ShopSno) ? (string)App.Current.Properties[GlobalVars.Prop_ShopSno] : GlobalVars.SHOPSNO));
             }
             // Member fields are left out when no member model exists.
             if (App.mMemberModel != null)

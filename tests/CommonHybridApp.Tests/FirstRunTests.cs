@@ -65,7 +65,8 @@ namespace CommonHybridApp.Tests
             using var host = AppHost.WithServer();
             host.Tap(FirstStart(host), "confirm");
             var terms = Assert.IsType<TermsAgreement>(host.TopModal);
-            Assert.True(host.Thread.WaitFor(() => Stored(host, GlobalVars.Prop_ShopSno) != null));
+            // The registration that confirm sends has landed before the user answers.
+            Assert.True(host.Thread.WaitFor(() => host.Registrations().Count == 1));
 
             host.Tap(terms, answer);
             Assert.True(host.Thread.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 1));

@@ -379,15 +379,15 @@ namespace CommonHybridApp
               // 기존계정과 웹 자동동기화를 위한세팅
             MemberInfoModel.Setting();
 
-            string[] daS = DateUtils.IsNull(App.mAppModel.currentVer, "1.0.0").Split(new char[] { '.' });
+            string[] versions = DateUtils.IsNull(App.mAppModel.currentVer, "1.0.0").Split(new char[] { '.' });
             // Chooses the encrypted query string when the major and minor parts of currentVer add
             // up to more than 8. For example, "1.8.0" gives 9 and is encrypted, "1.7.3" gives 8
             // and is plain, and a missing version defaults to "1.0.0", which gives 1 and is plain.
             // currentVer must have at least two dot-separated numeric parts.
-            int vv = (Int32.Parse(daS[0]) + Int32.Parse(daS[1]) > 8) ? 1 : 0;
+            int security = (Int32.Parse(versions[0]) + Int32.Parse(versions[1]) > 8) ? 1 : 0;
 
             string loadUrl = mHomeUrl;
-            if (vv > 0)
+            if (security > 0)
             {
                 string mq, cl, ky, al;
                 mq = App.mMemberModel.member_seq.ToString();

@@ -68,20 +68,20 @@ namespace CommonHybridApp.Data
 
             List<KeyValuePair<string, string>> keyValuePairs = ConfigParmeter();
 
-            BasicResultModel mlist = null;
-            JObject mTask = await DataService.PostData(urlString, pageString, keyValuePairs);
-            if (mTask != null)
+            BasicResultModel resultModel = null;
+            JObject jsonResult = await DataService.PostData(urlString, pageString, keyValuePairs);
+            if (jsonResult != null)
             {
                 try
                 {
-                    mlist = await BasicResultModel.Parsing(mTask.ToString());
+                    resultModel = await BasicResultModel.Parsing(jsonResult.ToString());
                 }
                 catch (Exception)
                 {
-                    mlist = null;
+                    resultModel = null;
                 }
             }
-            return mlist;
+            return resultModel;
         }
 
     }

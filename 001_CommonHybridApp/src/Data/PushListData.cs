@@ -57,12 +57,12 @@ namespace CommonHybridApp.Data
             string pageString = GlobalVars.FLAG_PUSH_TEST ? GlobalVars.PUSH_LIST_ADDRESS_TEST : GlobalVars.PUSH_LIST_ADDRESS;
 
             List<PushListModel> mlist = null;
-            JObject mTask = await DataService.PostData(GlobalVars.API_DOMAIN, pageString, keyValuePairs);
-            if (mTask != null)
+            JObject jsonResult = await DataService.PostData(GlobalVars.API_DOMAIN, pageString, keyValuePairs);
+            if (jsonResult != null)
             {
                 try
                 {
-                    mlist = await PushListModel.Parsing(mTask.ToString());
+                    mlist = await PushListModel.Parsing(jsonResult.ToString());
                 }
                 catch (Exception)
                 {

@@ -33,13 +33,13 @@ namespace CommonHybridApp.Data
 
             ShopSnoModel resultModel = null;
 
-            Task<JObject> JsonResult = DataService.PostData(service_url, service_address, list);
+            Task<JObject> mTask = DataService.PostData(service_url, service_address, list);
 
-            if (JsonResult != null)
+            if (mTask != null)
             {
                 try
                 {
-                    resultModel = ShopSnoModel.Parsing(JsonResult.Result.ToString());
+                    resultModel = ShopSnoModel.Parsing(mTask.Result.ToString());
 
                     Xamarin.Forms.Application.Current.Properties[GlobalVars.Prop_ShopSno] = resultModel.shopsno;
                 }

@@ -221,16 +221,16 @@ namespace CommonHybridApp.Model
                 return null;
              }
             //2. 데이터 가져오기
-            JArray item = (JArray)aResult["data"]["list"];
+            JArray jList = (JArray)aResult["data"]["list"];
             List<PushListModel> pushSettingList = new List<PushListModel>();
-            int vCount = item.Count;                        
+            int vCount = jList.Count;                        
             for(int i=0; i < vCount; i++)
             {
                 PushListModel tempObj = new PushListModel();
                  
                 // Fields are assigned directly here, so no change notifications are raised before
                 // the item is bound.
-                JObject tempJson = (JObject)item[i];
+                JObject tempJson = (JObject)jList[i];
                 tempObj.title = (string)tempJson["title"];
                 tempObj.body = (string)tempJson["body"];
                 tempObj.image = (string)tempJson["image"];

@@ -58,8 +58,8 @@ namespace CommonHybridApp.Views
             // The setting is sent on every toggle, whichever branch stored it.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                var model = new NoticeSettingData();
-                await model.Send();
+                var noticeSettingData = new NoticeSettingData();
+                await noticeSettingData.Send();
             });
         }
 

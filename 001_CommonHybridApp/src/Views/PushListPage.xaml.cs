@@ -131,10 +131,10 @@ namespace CommonHybridApp.Views
         {
         }
 
-        public void SetNoList(bool isList)
+        public void SetNoList(bool isNoList)
         {
             // True shows the no-list label.
-            lblnolist.IsVisible = isList;
+            lblnolist.IsVisible = isNoList;
         }
     }
 }

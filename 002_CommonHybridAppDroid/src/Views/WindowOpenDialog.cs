@@ -48,7 +48,7 @@ namespace CommonHybridApp.Droid.Views
             btnClose = (ImageButton) FindViewById(Resource.Id.btnClose);
 
             webView = (WebView) FindViewById(Resource.Id.webView);
-            btnClose.Click += (e, h) => { Dismiss(); };
+            btnClose.Click += (s, e) => { Dismiss(); };
         }
 
         private void initWebView()

@@ -53,7 +53,7 @@ namespace CommonHybridApp
 
             // The UI culture is always Korean, while AppResources follows the device culture.
             // Resource strings can therefore differ in language from the forced culture.
-            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("ko"); ;
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("ko");
             AppResources.Culture = CrossMultilingual.Current.DeviceCultureInfo;
 
             mMemberModel = new MemberInfoModel();
@@ -161,7 +161,7 @@ namespace CommonHybridApp
                 {
                     if (p.Token != null)
                     {
-                        GlobalVars.TOKEN_STR = p.Token.ToString();
+                        GlobalVars.TOKEN_STR = p.Token;
                         // A token of 10 characters or fewer is stored in TOKEN_STR but not
                         // reported to the server.
                         if (GlobalVars.TOKEN_STR != "" && GlobalVars.TOKEN_STR.Length > 10)
@@ -180,7 +180,7 @@ namespace CommonHybridApp
             {
                 if (CrossFirebasePushNotification.Current.Token != null)
                 {
-                    GlobalVars.TOKEN_STR = CrossFirebasePushNotification.Current.Token.ToString();
+                    GlobalVars.TOKEN_STR = CrossFirebasePushNotification.Current.Token;
                     CallNoticeSetting();
                 }
             }

@@ -420,7 +420,7 @@ namespace CommonHybridApp
         {
             // Messages arrive as "command?value". The command is compared in lower case, and only
             // the text between the first and second '?' is used as the value.
-            String[] arrData = data.ToString().Split("?".ToCharArray());
+            String[] arrData = data.Split("?".ToCharArray());
             String command = arrData[0].ToLower();
             string value = "";
 
@@ -441,8 +441,7 @@ namespace CommonHybridApp
                         // Maps 0–100 to the 0.0–1.0 range of the ProgressBar. 0 shows the bar, and
                         // 100 hides it and clears the overlay. Values in between only move the
                         // bar.
-                        double d = value2 * 1.0 / 100.0;
-                        progressBar.Progress = d;
+                        progressBar.Progress = value2 * 1.0 / 100.0;
 
                         if (value2 == 0)
                         {
@@ -554,7 +553,7 @@ namespace CommonHybridApp
             if (url.Length > 5){
 
                     // 현재 URL 과 넘어온 URL이 같으면 강제 리플레시 되도록 변경함 2020.08.11
-                if (hybridWebView.Uri.ToString().Equals(url)) {
+                if (hybridWebView.Uri.Equals(url)) {
                     hybridWebView.Uri = url + "#" + DateTime.Now.ToString(); 
                 }
                 else { 
@@ -568,8 +567,7 @@ namespace CommonHybridApp
         public void Progressing(int nValue)
         {
             Device.BeginInvokeOnMainThread(async () => {
-                double d = nValue * 1.0 / 100.0;
-                progressBar.Progress = d;
+                progressBar.Progress = nValue * 1.0 / 100.0;
 
                 if (nValue == 0)
                 {

@@ -52,7 +52,7 @@ namespace CommonHybridApp.Data
             }
             catch (Exception ex)
             {
-                string strErr = string.Format("DataJavascript Error :## 'items'{0}", ex.Message.ToString());
+                string strErr = string.Format("DataJavascript Error :## 'items'{0}", ex.Message);
                 // Any parse or dispatch error is shown as a long alert rather than thrown.
                 DependencyService.Get<IMessageHelper>().LongAlert(strErr);
             }

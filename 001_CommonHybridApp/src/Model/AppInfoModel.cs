@@ -166,7 +166,7 @@ namespace CommonHybridApp.Model
                                 afterDownLoad.version = "";
                                 for (int i = 0; i < currentVerCount; i++)
                                 {
-                                    afterDownLoad.version += versions[i].ToString();
+                                    afterDownLoad.version += versions[i];
                                     if (i < currentVerCount - 1)
                                     {
                                         afterDownLoad.version += '.'.ToString();
@@ -293,13 +293,13 @@ namespace CommonHybridApp.Model
                     afterDownLoad.version = (string)jdata["version"];
                     if (afterDownLoad.version != "") 
                     {
-                        var versions = afterDownLoad.version.ToString().Split('.');
+                        var versions = afterDownLoad.version.Split('.');
                         if (currentVerCount < versions.Length) 
                         {
                             afterDownLoad.version = "";
                             for (int i = 0; i < currentVerCount; i++)
                             {
-                                afterDownLoad.version += versions[i].ToString();
+                                afterDownLoad.version += versions[i];
                                 if (i < currentVerCount - 1) {
                                     afterDownLoad.version += '.'.ToString();
                                 }

@@ -152,10 +152,9 @@ namespace CommonHybridApp.Views
             }
 
             // The modal pop is not awaited, so MenuClick runs while the menu is still closing. The
-            // uri passed is always empty.
+            // param passed is always empty.
             Navigation.PopModalAsync();
-            string uri = "";
-            App.mPage.MenuClick(type, uri);
+            App.mPage.MenuClick(type, "");
         }
 
         void CheckLogin()

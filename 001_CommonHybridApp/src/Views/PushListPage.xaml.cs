@@ -87,8 +87,7 @@ namespace CommonHybridApp.Views
             }
 
             // Walks backward so removing an item does not shift indexes still to be visited.
-            int itemCount = _pushListViewModel.CollectionItems.Count - 1;
-            for (int i = itemCount; i >= 0; i--)
+            for (int i = _pushListViewModel.CollectionItems.Count - 1; i >= 0; i--)
             {
                 PushListModel item = (PushListModel)_pushListViewModel.CollectionItems[i];
                 if (item.Checked)

@@ -43,7 +43,7 @@ namespace CommonHybridApp.Droid.Views
         private void initView()
         {
             layout = (RelativeLayout) FindViewById(Resource.Id.layoutBox);
-            transView = (View) FindViewById(Resource.Id.transView);
+            transView = FindViewById(Resource.Id.transView);
             textViewTitle = (TextView) FindViewById(Resource.Id.textViewTitle);
             btnClose = (ImageButton) FindViewById(Resource.Id.btnClose);
 
@@ -72,7 +72,7 @@ namespace CommonHybridApp.Droid.Views
 
             webView.SetDownloadListener(new DownloadListener()); //파일 다운로드
 
-            if ((int) Build.VERSION.SdkInt > 19)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.Kitkat)
             {
                 cookieManager.SetAcceptThirdPartyCookies(webView, true);
                 webView.Settings.MixedContentMode = MixedContentHandling.CompatibilityMode;
@@ -134,7 +134,7 @@ namespace CommonHybridApp.Droid.Views
                 Log.Debug("WindowOpenDialog", "OnPageFinished = " + url);
                 base.OnPageFinished(view, url);
 
-                if ((int) Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                     CookieManager.Instance.Flush();
                 else
                     CookieSyncManager.Instance.Sync();

@@ -70,7 +70,7 @@ namespace CommonHybridApp.Droid.Views.Controls
                     webView.Settings.CacheMode = CacheModes.NoCache; //캐시 사용여부 설정
                     webView.Settings.SetRenderPriority(WebSettings.RenderPriority.High);
                     webView.Settings.TextZoom = 100;
-                    if ((int)Build.VERSION.SdkInt > 19)
+                    if (Build.VERSION.SdkInt > BuildVersionCodes.Kitkat)
                     {
                         webView.Settings.MixedContentMode = MixedContentHandling.CompatibilityMode;
                     }
@@ -82,7 +82,7 @@ namespace CommonHybridApp.Droid.Views.Controls
                     webView.Settings.UserAgentString = webView.Settings.UserAgentString + " " + GlobalVars.USER_AGENT;
                     Log.Debug("======> User-agent = ", webView.Settings.UserAgentString);
 
-                    if ((int)Build.VERSION.SdkInt >= 19) webView.SetLayerType(Android.Views.LayerType.Hardware, null); //ex) Transform, Scale 등을 통한 확대, 축소 등을 처리하기 위해
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat) webView.SetLayerType(Android.Views.LayerType.Hardware, null); //ex) Transform, Scale 등을 통한 확대, 축소 등을 처리하기 위해
                     else webView.SetLayerType(Android.Views.LayerType.Software, null); // 확대, 축소시 웹뷰 영역을 벗어나는 그림이 캐싱되어 그대로 출력 되는데, Clipping이 필요할 경우 사용
                     CookieSyncManager.CreateInstance(Forms.Context);
                     cookieManager = CookieManager.Instance;
@@ -91,7 +91,7 @@ namespace CommonHybridApp.Droid.Views.Controls
                     cookieManager.SetAcceptCookie(true);
                     cookieManager.SetCookie(GlobalVars.BASE_DOMAIN, "domain");
 
-                    if ((int)Build.VERSION.SdkInt >= 21)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                     {
                         webView.Settings.MixedContentMode = MixedContentHandling.CompatibilityMode;
                         cookieManager.SetAcceptThirdPartyCookies(webView, true);
@@ -166,7 +166,7 @@ namespace CommonHybridApp.Droid.Views.Controls
         protected override void OnVisibilityChanged(Android.Views.View changedView, ViewStates visibility)
         {
             base.OnVisibilityChanged(changedView, visibility);
-            if ((int) Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 if (visibility == ViewStates.Visible)
                     CookieSyncManager.Instance.StartSync();
                 else
@@ -256,7 +256,7 @@ namespace CommonHybridApp.Droid.Views.Controls
             {
                 base.OnPageFinished(view, url);
 
-                if ((int) Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                     CookieManager.Instance.Flush();
                 else
                     CookieSyncManager.Instance.Sync();

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 7, the first-run permission popup, job 8, the terms agreement and consent notice, and job 17, languages.</summary>
+    /// <summary>The first-run permission popup, the terms agreement and consent notice, and languages.</summary>
     public class FirstRunTests
     {
         static object Stored(AppHost host, string key) =>

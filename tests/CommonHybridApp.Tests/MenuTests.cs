@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 6, the menu.</summary>
+    /// <summary>The menu.</summary>
     public class MenuTests
     {
         static MenuBarPage OpenMenu(AppHost host)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 2, the bottom bar, and job 11, the hardware back button.</summary>
+    /// <summary>The bottom bar and the hardware back button.</summary>
     public class NavigationTests
     {
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 4, the push list, job 5, the new-push badge, and job 10, push token and opened notifications.</summary>
+    /// <summary>The push list, the new-push badge, and the push token and opened notifications.</summary>
     public class PushTests
     {
         static (PushListPage page, InfiniteFlowView list, IList items) OpenList(AppHost host, int count)

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Jobs 13 permissions, 14 local member store, 15 other server calls, 16 Android helpers.</summary>
+    /// <summary>Permissions, the local member store, the other server calls and the Android helpers.</summary>
     public class ServiceTests
     {
         [Fact]

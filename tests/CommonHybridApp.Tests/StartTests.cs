@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 1: MainActivity loads App, MainPage fetches the shop and app info and loads the shop.</summary>
+    /// <summary>The start: MainActivity loads App, MainPage fetches the shop and app info and loads the shop.</summary>
     public class StartTests
     {
         [Fact]

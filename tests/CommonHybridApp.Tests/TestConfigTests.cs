@@ -4,7 +4,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 9, the test configuration (GlobalVars.TEST_MODE on).</summary>
+    /// <summary>The test configuration (GlobalVars.TEST_MODE on).</summary>
     public class TestConfigTests
     {
         static TestConfigPage Start(AppHost host)

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CommonHybridApp.Tests
 {
-    /// <summary>Job 3, the page talking to the app, and job 12, links, windows, files and downloads.</summary>
+    /// <summary>The page talking to the app, and links, windows, files and downloads.</summary>
     public class WebPageTests
     {
         static void Post(AppHost host, string message) =>

@@ -77,7 +77,7 @@ namespace CommonHybridApp.Tests
             return this;
         }
 
-        /// <summary>Every static field of the app's own assemblies (001, 002) as a new process has it.</summary>
+        /// <summary>Every static field of the app's own assemblies (CommonHybridApp, CommonHybridApp.Droid) as a new process has it.</summary>
         private static List<(FieldInfo Field, object Value)> freshProcess;
 
 #pragma warning disable CA2255 // recorded before any test runs the app's code
